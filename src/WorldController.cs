@@ -158,10 +158,10 @@ public class WorldController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Gives back a life, up to the icons there are.
+	/// Gives back a lost life, up to the icons shown at the start.
 	/// </summary>
 	public void AddGold() {
-		if (lifes < lifeIcons.Length) {
+		if (lifes < PlayerPrefsManager.instance.currentLifes) {
 			lifeIcons[lifes].SetActive(true);
 			lifeIcons[lifes].GetComponent<LifeDestroy>().AddLife();
 			lifes++;
