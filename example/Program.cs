@@ -100,7 +100,7 @@ public static class Commands
                     Host.Send(ground, "OnCollisionStay2D", new Collision2D { gameObject = part, relativeVelocity = speed });
                     Host.Send(part, "OnCollisionEnter2D", new Collision2D { gameObject = ground, relativeVelocity = speed });
                     return "";
-                case "show": return rest.Length == 0 ? ShowAll() : Show(Find(rest));
+                case "show": return rest.Length == 0 ? ShowAll() : Find(rest) == null ? "no object " + rest : Show(Find(rest));
                 case "load":
                     SceneManager.LoadScene(rest);
                     Host.Frame();

@@ -97,7 +97,7 @@ namespace UnityEngine
 
         static void Each(string message)
         {
-            foreach (MonoBehaviour m in Running())
+            foreach (MonoBehaviour m in Running().ToList())
                 if (m.enabled && m.started && !m.IsDestroyed && m.gameObject.activeInHierarchy) Call(m, message);
         }
 
