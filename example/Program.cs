@@ -46,6 +46,8 @@ public static class Commands
         return all.FirstOrDefault(o => o.activeInHierarchy) ?? all.FirstOrDefault();
     }
 
+    static GameObject Need(string name) { return Find(name) ?? throw new ArgumentException("no object " + name); }
+
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
     // splits "NAME WITH SPACES n1 n2 ..." into the name and up to max trailing numbers
@@ -85,12 +87,12 @@ public static class Commands
                     return "";
                 case "place":
                     var (name, n) = NameAndNumbers(rest, 4);
-                    GameObject body = Find(name);
+                    GameObject body = Need(name);
                     body.transform.position = new Vector3(n[0], n[1], body.transform.position.z);
                     if (n.Length == 4) body.GetComponent<Rigidbody2D>().velocity = new Vector2(n[2], n[3]);
                     return "";
                 case "touch":
-                    Host.Send(GameObject.Find("trunk"), "OnTriggerEnter2D", Find(rest).GetComponent<Collider2D>());
+                    Host.Send(GameObject.Find("trunk"), "OnTriggerEnter2D", Need(rest).GetComponent<Collider2D>());
                     return "";
                 case "hit":
                     string[] h = rest.Split(' ');
@@ -100,7 +102,7 @@ public static class Commands
                     Host.Send(ground, "OnCollisionStay2D", new Collision2D { gameObject = part, relativeVelocity = speed });
                     Host.Send(part, "OnCollisionEnter2D", new Collision2D { gameObject = ground, relativeVelocity = speed });
                     return "";
-                case "show": return rest.Length == 0 ? ShowAll() : Find(rest) == null ? "no object " + rest : Show(Find(rest));
+                case "show": return rest.Length == 0 ? ShowAll() : Show(Need(rest));
                 case "load":
                     SceneManager.LoadScene(rest);
                     Host.Frame();
@@ -118,7 +120,7 @@ public static class Commands
     static string Click(string rest)
     {
         string[] p = rest.Split(' ', 3);
-        GameObject go = Find(p[0]);
+        GameObject go = Need(p[0]);
         foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
         {
             MethodInfo method = script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
@@ -136,7 +138,7 @@ public static class Commands
     static string Tap(string rest)
     {
         var (name, d) = NameAndNumbers(rest, 2);
-        GameObject go = Find(name);
+        GameObject go = Need(name);
         foreach (IPointerDownHandler handler in go.GetComponents<IPointerDownHandler>())
             handler.OnPointerDown(new PointerEventData { position = new Vector2(0, 0) });
         foreach (IPointerUpHandler handler in go.GetComponents<IPointerUpHandler>())

@@ -149,10 +149,7 @@ namespace UnityEngine
         internal override bool IsDestroyed { get { return destroyed || gameObject.destroyed; } }
 
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
-        public bool CompareTag(string t) { return gameObject.CompareTag(t); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
         internal Component CloneFor(GameObject owner)
         {
