@@ -110,9 +110,9 @@ public static class Commands
                 default: return "unknown command: " + verb;
             }
         }
-        catch (Exception e) when (!(e is TargetInvocationException))
+        catch (Exception e)
         {
-            return "cannot " + line + ": " + e.Message;
+            return "cannot " + line + ": " + (e.InnerException ?? e).Message;
         }
     }
 
