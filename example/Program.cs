@@ -46,7 +46,13 @@ public static class Commands
         return all.FirstOrDefault(o => o.activeInHierarchy) ?? all.FirstOrDefault();
     }
 
-    static GameObject Need(string name) { return Find(name) ?? throw new ArgumentException("no object " + name); }
+    // a player reaches active objects only; show reads any
+    static GameObject Need(string name, bool active = true)
+    {
+        GameObject go = Find(name);
+        if (go == null || (active && !go.activeInHierarchy)) throw new ArgumentException("no " + (active ? "active " : "") + "object " + name);
+        return go;
+    }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
@@ -102,7 +108,7 @@ public static class Commands
                     Host.Send(ground, "OnCollisionStay2D", new Collision2D { gameObject = part, relativeVelocity = speed });
                     Host.Send(part, "OnCollisionEnter2D", new Collision2D { gameObject = ground, relativeVelocity = speed });
                     return "";
-                case "show": return rest.Length == 0 ? ShowAll() : Show(Need(rest));
+                case "show": return rest.Length == 0 ? ShowAll() : Show(Need(rest, false));
                 case "load":
                     SceneManager.LoadScene(rest);
                     Host.Frame();
