@@ -105,7 +105,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        internal IEnumerable<Component> Components { get { return components; } }
 
         // Active objects only, as Unity's Find.
         public static GameObject Find(string name)
