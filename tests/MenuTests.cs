@@ -105,9 +105,7 @@ public class MenuTests
         using var p = new Play(("fromGameScreen", 1), ("countFromGame", 6), ("coins", 100));
         Assert.True(p.Active("upgradeScreen"));
         Assert.True(p.Active("coinBonusButton"));
-        int bonus = p.Get<UpgradeScreenScript>("upgradeScreen").GetType()
-            .GetField("bonusCoins", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .GetValue(p.Get<UpgradeScreenScript>("upgradeScreen")) is int b ? b : 0;
+        int bonus = (int)p.Field<UpgradeScreenScript>("upgradeScreen", "bonusCoins");
         Assert.Equal(bonus + " COINS", p.Text("coinBonusText"));
         p.Run("click upgradeScreen OpenCoinBonusWindow");
         Assert.True(p.Active("coinBonusWindow"));
