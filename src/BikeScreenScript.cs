@@ -695,6 +695,8 @@ public class BikeScreenScript : MonoBehaviour {
     
     public void BuyRoadFighter() {
         bikeselection = "Road Fighter";
+        SetBikeInfo();
+        bikeNameText.text = bikeselection;
     }
     
     // This is triggered by a successful purchase on the roadfighter monster bike

@@ -17,6 +17,7 @@ public class MenuController : MonoBehaviour {
     public GameObject gameLoadScreen;
 
     private List<string> openedScreens = new List<string>();
+    private bool buyRoadFighter;
 
     void Start () {
         PlayerPrefsManager.instance.Load();
@@ -58,7 +59,16 @@ public class MenuController : MonoBehaviour {
         gameLoadScreen.SetActive(true);
     }
 
+    // After a race the bike screen is first opened by this purchase, and its Start then loads the
+    // saved bike. The choice waits for the next Update, which comes after that Start.
     public void BuyRoadFighter() {
-        bikeScreen.GetComponent<BikeScreenScript>().BuyRoadFighter();
+        buyRoadFighter = true;
+    }
+
+    void Update () {
+        if (buyRoadFighter) {
+            buyRoadFighter = false;
+            bikeScreen.GetComponent<BikeScreenScript>().BuyRoadFighter();
+        }
     }
 }

@@ -250,6 +250,7 @@ public class UpgradeScreenScript : MonoBehaviour
                 }// buy road fighter
                 else if (countFromGame % 13 == 0)
                 {
+                    ShowRoadFighterAd();
                 }
             }            
         }
@@ -296,6 +297,7 @@ public class UpgradeScreenScript : MonoBehaviour
         // after level3 + enough coins
         if (bikeLocked[10] && averageLevel > 3 && showRoadFighterAd)
         {
+            windowBuyRoadFighter.SetActive(true);
         }
 
     } 

@@ -1,4 +1,5 @@
 // The menu's jobs, each played from the example's start, then the rules they rest on.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
@@ -60,6 +61,13 @@ public class MenuTests
         using var p = new Play();
         p.Run("click bikeScreen ClickNext", "click upgradeScreen BuyRoadFighter");
         Assert.True(p.Active("bikeScreen"));
+        Assert.Equal("Road Fighter", p.Text("bikeNameText"));
+        Assert.True(p.Active("bigLock"));
+        Assert.True(p.Active("buyNowButton2"));
+        p.Run("click bikeScreen ClickNext");
+        Assert.True(p.Active("unlockWindow"));
+        Assert.False(p.Active("upgradeScreen"));
+        Assert.Equal("Grand Pappa", PlayerPrefs.GetString("bikeselection"));
         p.Get<BikeScreenScript>("bikeScreen").IAPCallBack(true, "road_fighter");
         Assert.Contains("Bought: road_fighter", p.log);
         Assert.False(p.Active("lockImage10"));
@@ -382,6 +390,21 @@ public class MenuTests
         {
             Assert.True(p.Active("coinBonusButton"));
             Assert.NotEqual("FREE!", p.Text("cost_tractionText"));
+        }
+        var roadFighterAd = new (string, object)[] { ("fromGameScreen", 1), ("countFromGame", 13), ("showRoadFighterAd", 1),
+            ("tractionGrand Pappa", 4), ("speedGrand Pappa", 4), ("torqueGrand Pappa", 4), ("weightGrand Pappa", 4) };
+        using (var p = new Play(roadFighterAd))
+        {
+            Assert.True(p.Active("windowBuyRoadFighter"));
+            p.Run("click upgradeScreen CloseWindowBuyRoadFighter");
+            Assert.False(p.Active("windowBuyRoadFighter"));
+            p.Run("click upgradeScreen BuyRoadFighter");
+            Assert.Equal("Road Fighter", p.Text("bikeNameText"));
+            Assert.True(p.Active("bigLock"));
+        }
+        using (var p = new Play(roadFighterAd.Append(("bikeLocked10", 0)).ToArray()))
+        {
+            Assert.False(p.Active("windowBuyRoadFighter"));
         }
     }
 
