@@ -10,10 +10,6 @@ public class ClothesScreenScript : MonoBehaviour {
 
 	public Text clothNameText;
 
-	void Start () {
-		menuController = GameObject.Find("MenuController");
-	}
-
 	public void Init() {
 		menuController = GameObject.Find("MenuController");
 		PlayerPrefsManager.instance.Load();

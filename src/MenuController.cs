@@ -16,7 +16,7 @@ public class MenuController : MonoBehaviour {
     public GameObject clothesScreen;
     public GameObject gameLoadScreen;
 
-    private List<string> openedScreens = new List<string>();
+    private HashSet<string> openedScreens = new HashSet<string>();
     private bool buyRoadFighter;
 
     void Start () {
@@ -30,8 +30,7 @@ public class MenuController : MonoBehaviour {
     }
 
     public void OpenScreen(string screenName) {
-        bool firstOpening = !openedScreens.Contains(screenName);
-        openedScreens.Add(screenName);
+        bool firstOpening = openedScreens.Add(screenName);
 
         bikeScreen.SetActive(screenName.Equals("bikeScreen"));
         upgradeScreen.SetActive(screenName.Equals("upgradeScreen"));

@@ -198,17 +198,17 @@ public class WorldController : MonoBehaviour {
 			tempCoins *= 2;
 		}
 
+		if (maxMeters > prevBestRecord) {
+			bestDistance = maxMeters;
+			PlayerPrefs.SetFloat("bestRecord" + stageselection, maxMeters);
+		}
+
+		// Save also writes the best record set above.
 		prefs.coins += tempCoins;
 		prefs.countDrive++;
 		prefs.countFromGame++;
 		prefs.fromGameScreen = true;
 		prefs.Save();
-
-		if (maxMeters > prevBestRecord) {
-			bestDistance = maxMeters;
-			PlayerPrefs.SetFloat("bestRecord" + stageselection, maxMeters);
-			PlayerPrefs.Save();
-		}
 
 		weather.GetComponent<Weather>().SavePrevWeather();
 		finishScreen.SetActive(true);
