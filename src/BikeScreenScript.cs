@@ -285,7 +285,7 @@ public class BikeScreenScript : MonoBehaviour {
     
     
     
-    private void FixedUpdate () {
+    private void Update () {
         
         if (Input.GetKeyUp(KeyCode.Escape)) {
             exitWindow.SetActive(true);

@@ -34,6 +34,7 @@ public class CoinDetector : MonoBehaviour {
 			else if (other.gameObject.CompareTag ("StartSign"))
 			{
 				worldController.GetComponent<WorldController>().StartSign();
+				return;
 			}
 			else if (other.gameObject.CompareTag ("Coin1"))
 			{
@@ -55,6 +56,10 @@ public class CoinDetector : MonoBehaviour {
 				worldController.GetComponent<WorldController>().AddGold();
 				effect = true;
 			}				
+			else
+			{
+				return;
+			}
 
 			if(effect == true)
 			{

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -60,7 +61,7 @@ public class CreateSpecialStage : MonoBehaviour {
 		// If the resource is missing, boxes stays null and this line throws.
 		boxArray = new float[boxes.Length];
 		for (int i = 0; i < boxes.Length; i++) {
-			boxArray[i] = float.Parse(boxes[i]);
+			boxArray[i] = float.Parse(boxes[i], CultureInfo.InvariantCulture);
 		}
 	}
 

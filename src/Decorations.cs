@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -216,10 +217,10 @@ public class Decorations : MonoBehaviour {
 				// Each entry is x, y, code, width, height; only x and y are halved, e.g.
 				// "40;10;2;3;4" gives 20, 5, 2, 3, 4.
 				if (z <= 2) {
-					decorationList.Add(float.Parse(txtTemp[i]) * 0.5f);
+					decorationList.Add(float.Parse(txtTemp[i], CultureInfo.InvariantCulture) * 0.5f);
 				}
 				else {
-					decorationList.Add(float.Parse(txtTemp[i]));
+					decorationList.Add(float.Parse(txtTemp[i], CultureInfo.InvariantCulture));
 				}
 
 				if (z == 5) {
@@ -259,7 +260,7 @@ public class Decorations : MonoBehaviour {
 			isBox = false;
 			isItem = false;
 			// add logic
-			if((float)decorationList[optimizeIndexAdd] < bikePosX + 100){
+			if(optimizeIndexAdd < decorationList.Count && (float)decorationList[optimizeIndexAdd] < bikePosX + 100){
 
 				// Codes 0 up to the deco count pick scenery with a random scale step of -14 to 2.
 				// Code 0 matches the first entry, but 0 and 1 equal as float, so file codes must
@@ -436,7 +437,7 @@ public class Decorations : MonoBehaviour {
 			}
 
 			// remove logic
-			if ((float)decorationList[optimizeIndexRemove] < bikePosX - 100) {
+			if (optimizeIndexRemove < decorationList.Count && (float)decorationList[optimizeIndexRemove] < bikePosX - 100) {
 				Destroy(go[optimizeIndexRemove]);
 				optimizeIndexRemove = optimizeIndexRemove + 5;
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
@@ -32,7 +33,7 @@ public class LoadTerrainTxt
        
         for (int x=0; x < levels.Length; x++)
         {
-            perlinTerrain[x] = (float.Parse(levels[x])) * 1.0f;
+            perlinTerrain[x] = (float.Parse(levels[x], CultureInfo.InvariantCulture)) * 1.0f;
         }
         return perlinTerrain;
     }

@@ -148,7 +148,7 @@ public class StageScreenScript : MonoBehaviour {
     private int rateOpened;
 
     /// <summary>
-    /// Cached here as well as in Init, so the escape handler in FixedUpdate can reach the
+    /// Cached here as well as in Init, so the escape handler in Update can reach the
     /// controller even if Init has not run yet.
     /// </summary>
     private void Start() {
@@ -215,10 +215,10 @@ public class StageScreenScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Input, the background fade and the scroll animation are all advanced here. Inside
-    /// FixedUpdate, Time.deltaTime gives the fixed timestep.
+    /// Input, the background fade and the scroll animation are all advanced here, once a
+    /// frame, so a key-up is never missed; Time.deltaTime gives the frame's time.
     /// </summary>
-    private void FixedUpdate() {
+    private void Update() {
         if (Input.GetKeyUp("escape")) {
             menuController.GetComponent<MenuController>().OpenScreen("upgradeScreen");
         }
@@ -284,7 +284,7 @@ public class StageScreenScript : MonoBehaviour {
 
     /// <summary>
     /// Called by a button. This only sets a flag; the motion itself happens over several
-    /// FixedUpdate ticks.
+    /// Update ticks.
     /// </summary>
     public void MoveRightScrollbar() {
         moveRight = true;

@@ -309,7 +309,7 @@ public class UpgradeScreenScript : MonoBehaviour
         menuController.GetComponent<MenuController>().BuyRoadFighter();
     }
 
-    void FixedUpdate ()
+    void Update ()
 	{
 		
 		// Escape saves before leaving, the same as ClickBack, so progress is not lost on the

@@ -443,11 +443,11 @@ public class Weather : MonoBehaviour {
         {
             prevWeather = weatherArray[0];
         }
-        else if (time <= (weatherPeriodTime * 2 + weatherChangeTime))
+        else if (time <= (weatherPeriodTime * 2 + weatherChangeTime * 1.5f))
         {
             prevWeather = weatherArray[1];
         }
-        else if (time <= (weatherPeriodTime * 3 + weatherChangeTime * 1.5f))
+        else if (time <= (weatherPeriodTime * 3 + weatherChangeTime * 2.5f))
         {
             prevWeather = weatherArray[2];
         }

@@ -31,6 +31,14 @@ public class RaceTests
         Host.keysHeld.Remove(key);
     }
 
+    // a stage data file of the test's own, beside the shipped ones
+    static void Resource(string path, string text)
+    {
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, text);
+    }
+
     static float Energy(Play p) { return (float)p.Field<WorldController>("WorldController", "energy"); }
 
     [Fact] // 17
@@ -74,6 +82,15 @@ public class RaceTests
             Assert.Equal("RGBA(1, 1, 1, 1)", p.Get<Text>("distanceText").color.ToString());
             Assert.Equal("RGBA(0, 0, 0, 1)", p.Get<Shadow>("distanceText").effectColor.ToString());
             Assert.Equal("textureStage1", p.Get<MeshRenderer>("terrain").material.mainTexture.name);
+        }
+        // a stage with a fractional height and no decoration file, on a device with a decimal comma
+        Resource("StagesTxt/stage_Stone_1.txt", "6.5;" + string.Join(";", Enumerable.Repeat("6", 3999)));
+        using (var p = new Play(("stageselection", "Stone")))
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            p.Run("load GameRunning", "frames 4");
+            Assert.Equal(3.25f, p.Get<EdgeCollider2D>("terrain").points[0].y);
+            Assert.DoesNotContain(p.log, l => l.StartsWith("Error"));  // nothing to stream is no fault
         }
     }
 
@@ -188,10 +205,14 @@ public class RaceTests
         Assert.Equal(10, world.tempCoins);
         Assert.Equal("(1.06, 1.06, 1)", p.Get("coin1").transform.localScale.ToString());
         Assert.Equal(0.92, p.Get<SpriteRenderer>("coin1").color.a, 4);
-        p.Run("frames 11");
+        p.Run("touch startsign", "frames 1");  // no pickup: it stays as it is, and coin1 goes on growing
+        Assert.Equal("(1, 1, 1)", p.Get("startsign").transform.localScale.ToString());
+        Assert.Equal("(1.12, 1.12, 1)", p.Get("coin1").transform.localScale.ToString());
+        p.Run("frames 10");
         Assert.True(p.Active("coin1"));
         p.Run("frames 1");  // past 0.25 s
         Assert.False(p.Active("coin1"));
+        Assert.True(p.Active("startsign"));
 
         p.Run("touch coin2", "frames 1");
         Assert.Equal(60, world.tempCoins);
@@ -339,6 +360,14 @@ public class RaceTests
         Transform coin = p.Get("coin10").transform;  // record 120; 24; 2; 2; 3: pickups keep their scale
         Assert.Equal("(85, 206, 0)", coin.position.ToString());
         Assert.Equal("(1, 1, 1)", coin.localScale.ToString());
+
+        // fractions on a device with a decimal comma
+        Resource("Stages/Stone/stage.txt", string.Join(";", Enumerable.Repeat("4.5;0;2.5;2;0;0;0", 2000)));
+        using var q = new Play(("stageselection", "Stone"));
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        q.Run("load SpecialStage");
+        Assert.Equal(56.125f, q.Get("boxStone").transform.position.x);
+        Assert.Equal(1f, q.Get("boxStone").transform.localScale.x);
     }
 
     [Fact] // 28
@@ -466,10 +495,15 @@ public class RaceTests
         Assert.Equal(lot[1], Saved("prevWeather"));  // past 42 s, the middle of the first fade
 
         string[] next;
-        do { p.Run("load GameRunning"); next = Lot(p); } while (next[3] == next[2]);
+        do { p.Run("load GameRunning"); next = Lot(p); } while (next[2] == next[1]);
         Assert.Equal(lot[1], next[0]);  // the next run starts where this one ended
-        p.Run("frames 6500");  // 130 s: past 126 s, the middle of the fade to slot 3
+        p.Run("frames 4500");  // 90 s: the fade to slot 2 (84-108 s) is short of its middle
         p.Run(crash);
-        Assert.Equal(next[3], Saved("prevWeather"));
+        Assert.Equal(next[1], Saved("prevWeather"));
+
+        do { p.Run("load GameRunning"); next = Lot(p); } while (next[3] == next[2]);
+        p.Run("frames 7000");  // 140 s: the fade to slot 3 (138-162 s) has just begun
+        p.Run(crash);
+        Assert.Equal(next[2], Saved("prevWeather"));
     }
 }
