@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Random = UnityEngine.Random;
-using Object = System.Object;
 
 public class FinishScreen : MonoBehaviour
 {
@@ -85,15 +83,15 @@ public class FinishScreen : MonoBehaviour
 		StageNameText.text = stageselection;
 		yourDistanceMeters.text = Math.Round(worldController.maxMeters, 1) + "m";
 		yourCoinsAmount.text = "+" + worldController.tempCoins;
-		timeText.text = " " + worldController.GetComponent<WorldController>().minutes + ":" + 
-						(int)(worldController.GetComponent<WorldController>().seconds - 
-							  worldController.GetComponent<WorldController>().minutes*60);
+		timeText.text = " " + worldController.minutes + ":" + 
+						(int)(worldController.seconds - 
+							  worldController.minutes*60);
 		CheckBestRecord();
 	}
 	
 	void CheckBestRecord()
 	{
-		if (worldController.maxMeters > worldController.GetComponent<WorldController>().prevBestRecord)
+		if (worldController.maxMeters > worldController.prevBestRecord)
 		{
 			newBestRecord = true;
 		}
@@ -136,9 +134,8 @@ public class FinishScreen : MonoBehaviour
 					star1.SetActive(true);
 					if ((effectTime - time + 0.5f) >= 0)
 					{
-						float fa = (effectTime - time + 0.5f);
-						float x = fa * 4 + 1;
-						star1.transform.localScale = new Vector3(x, x, 1.0f);	
+						float scale = (effectTime - time + 0.5f) * 4 + 1;
+						star1.transform.localScale = new Vector3(scale, scale, 1.0f);	
 					}
 				}
 			}
@@ -151,9 +148,8 @@ public class FinishScreen : MonoBehaviour
 					star2.SetActive(true);
 					if ((effectTime - time + 0.5f) >= 0)
 					{
-						float a = (effectTime - time + 0.5f);
-						float aa = a * 4 + 1;
-						star2.transform.localScale = new Vector3(aa, aa, 1.0f);	
+						float scale = (effectTime - time + 0.5f) * 4 + 1;
+						star2.transform.localScale = new Vector3(scale, scale, 1.0f);	
 					}
 				}
 			}
@@ -165,9 +161,8 @@ public class FinishScreen : MonoBehaviour
 					star3.SetActive(true);
 					if ((effectTime - time + 0.5f) >= 0)
 					{
-						float aaa = (effectTime - time + 0.5f);
-						float aaaa = aaa * 4 + 1;
-						star3.transform.localScale = new Vector3(aaaa, aaaa, 1.0f);	
+						float scale = (effectTime - time + 0.5f) * 4 + 1;
+						star3.transform.localScale = new Vector3(scale, scale, 1.0f);	
 					}
 				}
 			}
@@ -179,9 +174,8 @@ public class FinishScreen : MonoBehaviour
 					star4.SetActive(true);
 					if ((effectTime - time + 0.5f) >= 0)
 					{
-						float aaaaa = (effectTime - time + 0.5f);
-						float aaaaaa = aaaaa * 4 + 1;
-						star4.transform.localScale = new Vector3(aaaaaa, aaaaaa, 1.0f);	
+						float scale = (effectTime - time + 0.5f) * 4 + 1;
+						star4.transform.localScale = new Vector3(scale, scale, 1.0f);	
 					}
 					if (time > effectTime + 0.6f)
 					{
