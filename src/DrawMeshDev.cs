@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = UnityEngine.Random;
-using Object = System.Object;
 
 public class DrawMeshDev : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Object = System.Object;
 
 public class GroundSelect : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
-using Object = System.Object;
 
 public class LoadTerrainTxt
 {
