@@ -43,8 +43,6 @@ public class Decorations : MonoBehaviour {
 	/// every fifth frame does.
 	/// </summary>
 	private bool jokaKymmenesFrame = true;
-	public Decorations(){
-	}
 
     // Start is called before the first frame update
     void Start() {

@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class DetectCollision : MonoBehaviour {
 	private GameObject worldController;
-	public DetectCollision(){
-	}
 	
     void Start() {
 		worldController = GameObject.Find("WorldController");

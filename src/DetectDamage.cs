@@ -13,8 +13,6 @@ public class DetectDamage : MonoBehaviour {
 
 	private int damageSensivity = 2;
 	private float damageAmount = 10.0f;
-	public DetectDamage(){
-	}
 	
     void Start() {
 		worldController = GameObject.Find("WorldController");
