@@ -49,7 +49,7 @@ public class CreateSpecialStage : MonoBehaviour {
 		TextAsset temp = Resources.Load<TextAsset>("Stages/" + stageselection + "/stage");
 		if (temp != null) {
 			
-			using (StreamReader sr = new StreamReader(new MemoryStream((temp).bytes))) {
+			using (StreamReader sr = new StreamReader(new MemoryStream(temp.bytes))) {
 				string value = sr.ReadLine();
 
 				// Only the first line of the resource is read; every field must parse as a float
@@ -135,7 +135,7 @@ public class CreateSpecialStage : MonoBehaviour {
 				tempObj = wrenchPrefab;
 			}
 			// File units are quartered and offset, e.g. posX 40, posY 8 lands at (65, 202).
-			go[i] = Instantiate(tempObj, new Vector3((55f) + posX * xJakaja, 200f + posY * xJakaja), Quaternion.identity);
+			go[i] = Instantiate(tempObj, new Vector3(55f + posX * xJakaja, 200f + posY * xJakaja), Quaternion.identity);
 
 			if (type == 0) {
 				// Only boxes and triangles take the file scale; pickups keep their prefab scale.

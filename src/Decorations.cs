@@ -197,7 +197,7 @@ public class Decorations : MonoBehaviour {
 		txtTemp = null;
 		if (temp != null) {
 			
-			using (StreamReader sr = new StreamReader(new MemoryStream((temp).bytes))) {
+			using (StreamReader sr = new StreamReader(new MemoryStream(temp.bytes))) {
 				string value = sr.ReadLine();
 				if (value != null) {
 					txtTemp = value.Split(';');

@@ -32,7 +32,7 @@ public class LoadTerrainTxt
        
         for (int x=0; x < levels.Length; x++)
         {
-            perlinTerrain[x] = (float.Parse(levels[x], CultureInfo.InvariantCulture)) * 1.0f;
+            perlinTerrain[x] = float.Parse(levels[x], CultureInfo.InvariantCulture);
         }
         return perlinTerrain;
     }

@@ -377,7 +377,7 @@ public class Weather : MonoBehaviour {
 
     private void SetColors()
     {
-        rainPrefab2D.GetComponent<DigitalRuby.RainMaker.RainScript2D>().RainIntensity = rainIntensity;
+        rainPrefab2D.GetComponent<RainScript2D>().RainIntensity = rainIntensity;
 
         fogSky.GetComponent<SpriteRenderer>().color = colorFog;
         fog_cloud1.GetComponent<SpriteRenderer>().color = colorFog;
