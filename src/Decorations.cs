@@ -42,7 +42,7 @@ public class Decorations : MonoBehaviour {
 	/// Starts true, so every physics step streams during the first 600 frames; after that only
 	/// every fifth frame does.
 	/// </summary>
-	private bool jokaKymmenesFrame = true;
+	private bool streamThisFrame = true;
 
     // Start is called before the first frame update
     void Start() {
@@ -247,13 +247,13 @@ public class Decorations : MonoBehaviour {
 		// The counter keeps rising; past 600 only multiples of five stream.
 		if (frames > 600) {
 			if(frames % 5 == 0){
-				jokaKymmenesFrame = true;
+				streamThisFrame = true;
 			} else {
-				jokaKymmenesFrame = false;
+				streamThisFrame = false;
 			}
 		}
 		
-		if(jokaKymmenesFrame){
+		if(streamThisFrame){
 			bikePosX = bikeTrunk.transform.position.x;
 			isBox = false;
 			isItem = false;
